@@ -14,9 +14,9 @@ namespace SamsungBIOSFinder.Tests
         static string[] Search (string input, params string[] items)
         {
             string bin = AppContext.BaseDirectory, folder = Directory.CreateTempSubdirectory ().FullName;
-            Directory.CreateDirectory (Path.Combine (folder, "upload/BIOSUpdateItem"));
+            string itemFolder = Directory.CreateDirectory (Path.Combine (folder, "upload/BIOSUpdateItem")).FullName;
             foreach (string item in items)
-                File.Create (Path.Combine (folder, "upload/BIOSUpdateItem", item)).Dispose ();
+                File.Create (Path.Combine (itemFolder, item)).Dispose ();
             var listener = new TcpListener (IPAddress.Loopback, 0);
             listener.Start ();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
